@@ -218,6 +218,7 @@ public class csDeployBoxManager : MonoBehaviour
 			else
 			{
 				iconSprs[i].spriteName = emptyStr;
+				csData.Inst.Locs[i] = (int)Placement.None;
 			}
 		}
 		// Waits a frame so the panel's clip region is ready before it is read for the layout

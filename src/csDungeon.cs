@@ -244,7 +244,7 @@ public class csDungeon : MonoBehaviour
 		DateTime targetTime = new DateTime(tmrTime.Year, tmrTime.Month, tmrTime.Day);
 		TimeSpan ts = targetTime - now;
 		string str = string.Format("{0:D2}:{1:D2}:{2:D2}", ts.Hours, ts.Minutes, ts.Seconds); 
-		remainLbl.text = (Linguist.Inst.currentLanguage == LanguageType.ENGLISH) ? "Dungeon Refreshes In [ffff00]" + str + "[-]" : "[ffff00]" + str + "[-] 남음";
+		remainLbl.text = (Linguist.Inst.currentLanguage == LanguageUID.ENGLISH) ? "Dungeon Refreshes In [ffff00]" + str + "[-]" : "[ffff00]" + str + "[-] 남음";
 	}
 	
 	void SetChara()
@@ -262,7 +262,7 @@ public class csDungeon : MonoBehaviour
 	{
 		int idx = csInfo.Inst.TodayOfDungeonID();
 		iconSpr.spriteName = csWords.clsStr + idx;
-		classLbl.text = (Linguist.Inst.currentLanguage == LanguageType.ENGLISH) ? "Defeat the dungeon and\r\n[ffff00]"+csInfo.Inst.GetClassName(idx)+"[-] might join you!" : "던전을 정복하면 [ffff00]"+csInfo.Inst.GetClassName(idx)+"[-]을(를) 확률적으로 얻을 수 있습니다";
+		classLbl.text = (Linguist.Inst.currentLanguage == LanguageUID.ENGLISH) ? "Defeat the dungeon and\r\n[ffff00]"+csInfo.Inst.GetClassName(idx)+"[-] might join you!" : "던전을 정복하면 [ffff00]"+csInfo.Inst.GetClassName(idx)+"[-]을(를) 확률적으로 얻을 수 있습니다";
 	}
 	
 	DateTime past;

@@ -73,7 +73,7 @@ public class csGaugeManager : MonoBehaviour
 			
 			if (AndroidTwitterManager.Instance.IsAuthed)
 			{
-				string s = (Linguist.Inst.currentLanguage == LanguageType.ENGLISH) ?  "Highest combo! " + casheHighest + " in Tales of Clicker Knight RPG " + csWords.APP_HOMEPAGE + " #talesofclickerknightrpg" : "나의 최고 기록! " + casheHighest + " 테일즈 오브 클리커 나이트 RPG " + csWords.APP_HOMEPAGE + " #talesofclickerknightrpg";
+				string s = (Linguist.Inst.currentLanguage == LanguageUID.ENGLISH) ?  "Highest combo! " + casheHighest + " in Tales of Clicker Knight RPG " + csWords.APP_HOMEPAGE + " #talesofclickerknightrpg" : "나의 최고 기록! " + casheHighest + " 테일즈 오브 클리커 나이트 RPG " + csWords.APP_HOMEPAGE + " #talesofclickerknightrpg";
 				AndroidTwitterManager.Instance.Post(s);
 			}
 		}

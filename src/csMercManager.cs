@@ -720,7 +720,7 @@ public class csMercManager : MonoBehaviour {
                     charStar = csData.Inst.GetInt(csWords.CHARA_STAR + id);
                     transformerBox.PreSetUnit(id, charStar, tmpStat);
                     transformerBox.SetState(-1);
-                    transformerBox.SetUnitSprite(cls);
+                    transformerBox.SetUnitSprite(cls, -1);
                     transformerBox.SetValue(csData.Inst.GetUnitValue(charStar));
                     transformerBox.SetActive(true);
                     csLobbyManager.Inst.uiState = csLobbyManager.UISTATE.TRANSFORM;
@@ -729,7 +729,7 @@ public class csMercManager : MonoBehaviour {
                 {
                     transformerBox.PreSetUnit(id, charStar, tmpStat);
                     transformerBox.SetState(-1);
-                    transformerBox.SetUnitSprite(cls);
+                    transformerBox.SetUnitSprite(cls, -1);
                     transformerBox.SetValue(csData.Inst.GetUnitValue(charStar));
                     transformerBox.SetActive(true);
                     csLobbyManager.Inst.uiState = csLobbyManager.UISTATE.TRANSFORM;
@@ -777,6 +777,61 @@ public class csMercManager : MonoBehaviour {
                 csLobbyManager.Inst.EventSound();
             }
         }
+    }
+    /// <summary>
+    /// The weapon's upgrade button: a gold level-up (+2 ATK, +1 DEF) until the level reaches the
+    /// weapon star × 10, then the transformer adds a star. Level 99 is the cap.
+    /// </summary>
+    public void WeaponUpgrade()
+    {
+        int id = casheMrcTmplt.GetID();
+        int lvl = casheMrcTmplt.GetWeaponLevel();
+        if (lvl >= 99)
+        {
+            csLobbyManager.Inst.UnavailableSound();
+            return;
+        }
+        int star = casheMrcTmplt.GetWeaponStar();
+        if (lvl >= star * 10)
+        {
+            int sprite = casheMrcTmplt.GetWeaponSprite();
+            transformerBox.PreSetWeapon(id, star, casheMrcTmplt.GetTrueStats(), 0);
+            transformerBox.SetWeaponSprite(sprite, sprite + 10);
+            transformerBox.SetState(1);
+            transformerBox.SetValue(csData.Inst.GetUnitValue(star));
+            transformerBox.SetActive(true);
+            csLobbyManager.Inst.uiState = csLobbyManager.UISTATE.TRANSFORM;
+            return;
+        }
+        int cost = csData.Inst.GetWeaponLevelUpCost(lvl);
+        if (csData.Inst.Gold < cost)
+        {
+            csLobbyManager.Inst.SetInfoLabel(StringUID.INFO_GOLD);
+            csLobbyManager.Inst.UnavailableSound();
+            return;
+        }
+
+        csLobbyManager.Inst.ConsumeGold(cost);
+        lvl += 1;
+        casheMrcTmplt.SetWeaponLevel(lvl);
+        SetWeaponLevel(lvl);
+        SetWeaponCost(lvl);
+        csData.Inst.Set(csWords.WEAPON_LEVEL + id, lvl);
+
+        float[] tmpStat = casheMrcTmplt.GetTrueStats();
+        tmpStat[4] += 2;
+        tmpStat[5] += 1;
+        SetResultLabel(4, Color.green, "+2");
+        SetResultLabel(5, Color.green, "+1");
+        csData.Inst.Set(csWords.WEAPON_ATK + id, tmpStat[4]);
+        csData.Inst.Set(csWords.WEAPON_DEF + id, tmpStat[5]);
+
+        casheMrcTmplt.SetWeaponStat(tmpStat[4], tmpStat[5]);
+        casheMrcTmplt.SetDisplay();
+        tmpStat = casheMrcTmplt.GetDisplayedStats();
+        SetStat(tmpStat[0], tmpStat[1], tmpStat[2], tmpStat[3], tmpStat[4], tmpStat[5]);
+        StartCoroutine("ResultLblStoper");
+        csLobbyManager.Inst.EventSound();
     }
     public void SetResultLabel(int num, Color clr, string str)
     {

@@ -28,8 +28,8 @@ public class csSpecial : MonoBehaviour
     private BetterList<int> runeQuant = new BetterList<int>();
     [HideInInspector]
     public csPanel[] panelScs = new csPanel[6]; // maxpanel
-    private readonly Vector2[] panelVecs = { new Vector2(0, 36), new Vector2(0, -36), new Vector2(0, -108), new Vector2(0, -180), new Vector2(0, -252) };
-    private readonly Vector2[] panelVecs2 = { new Vector2(0, -252), new Vector2(0, -180), new Vector2(0, -108), new Vector2(0, -36), new Vector2(0, 36) };
+    private readonly Vector2[] panelVecs = { new Vector2(0, 36), new Vector2(0, -36), new Vector2(0, -108), new Vector2(0, -180), new Vector2(0, -252), new Vector2(0, -324) };
+    private readonly Vector2[] panelVecs2 = { new Vector2(0, -252), new Vector2(0, -180), new Vector2(0, -108), new Vector2(0, -36), new Vector2(0, 36), new Vector2(0, 108) };
     private BetterList<csUnit> players = new BetterList<csUnit>();
     public BetterList<csUnit> Players
     {
@@ -1625,8 +1625,8 @@ public class csSpecial : MonoBehaviour
     {
         Transform panelTf = csObjectPool.Inst.GetObj(0);  // initially create panels
         panelTf.parent = csPanelHolder.Inst.GetPanelHolderTf();
-        // CreatePanel is called with indices 0 to 5 from ReadyToBattle and ExcuteBlock. The
-        // position tables hold five entries, so i must stay below their Length.
+        // CreatePanel is called with indices 0 to 5 from ReadyToBattle and ExcuteBlock; the
+        // position tables hold one entry per panel slot.
         panelTf.localPosition = csData.Inst.IsDownward ? panelVecs2[i] : panelVecs[i];
         panelTf.localScale = Vector3.one;
         panelTf.gameObject.SetActive(true);
@@ -1757,8 +1757,6 @@ public class csSpecial : MonoBehaviour
         {
             csPanel tempSc = panelScs[i];
             panelScs[i - 1] = tempSc;
-            // Only indices 0 to 4 of panelVecs are read here (i - 1 tops out at Length - 2), so
-            // the five-entry position tables fit a six-slot panel array.
             tempSc.panelTf.localPosition = csData.Inst.IsDownward ? panelVecs2[i - 1] : panelVecs[i - 1];
         }
     }

@@ -23,9 +23,8 @@ public class csTreasureManager : MonoBehaviour
 	public UILabel[] treasureLbls;
 
 	/// <summary>
-	/// Holds one roll per spawned chest, each in [0.35, 1] on normal stages and [0.3, 1] on stages
-	/// 2 and 6. Because the spawn gate is set below the loot bands, the lowest bands in
-	/// TreasureResult are never drawn.
+	/// Holds one loot roll in [0, 1] per spawned chest, drawn apart from the chest's spawn roll so
+	/// every band in TreasureResult can come up.
 	/// </summary>
 	BetterList<float> treasureNums = new BetterList<float> ();
 
@@ -212,7 +211,7 @@ public class csTreasureManager : MonoBehaviour
 			else
 			{
 				ChestPop();
-				treasureNums.Add (chestPercent);
+				treasureNums.Add (Random.Range (0f, 1f));
 			}
 		}
 		else
@@ -221,7 +220,7 @@ public class csTreasureManager : MonoBehaviour
 				return;
 
 			ChestPop();
-			treasureNums.Add (chestPercent);
+			treasureNums.Add (Random.Range (0f, 1f));
 		}
 	}
 

@@ -1,0 +1,45 @@
+// Stand-in for the offer-wall/currency service behind csTapjoy: a balance read and spent through callbacks, needing the network.
+using System;
+using UnityEngine;
+
+public static class CurrencyService {
+	static int balance;
+
+	static CurrencyService(){
+		Engine.OnReset += () => balance = 0;
+	}
+
+	// Only tests call this: nothing else earns currency here.
+	public static void CreditForTest(int amount){
+		balance += amount;
+	}
+
+	public static void GetBalance(Action<int> ok, Action<string> fail){
+		if(!Engine.NetworkReachable){
+			Engine.Log("[currency] balance failed: no network");
+			fail("no network");
+			return;
+		}
+		ok(balance);
+	}
+
+	public static void Spend(int amount, Action<int> ok, Action<string> fail){
+		string error = !Engine.NetworkReachable ? "no network" : amount > balance ? "not enough currency" : null;
+		if(error != null){
+			Engine.Log("[currency] spend " + amount + " failed: " + error);
+			fail(error);
+			return;
+		}
+		balance -= amount;
+		Engine.Log("[currency] spent " + amount + ", balance " + balance);
+		ok(balance);
+	}
+
+	public static void ShowOffers(){
+		Engine.Log("[currency] offer wall shown");
+	}
+
+	public static void ShowRewardVideo(){
+		Engine.Log("[currency] reward video: none available");
+	}
+}
