@@ -193,6 +193,9 @@ public static class Game {
 		if(ts != null && !string.IsNullOrEmpty(ts.SpriteName)) sb.Append("  [" + ts.SpriteName + "]");
 		tk2dSpriteAnimator a = go.GetComponent<tk2dSpriteAnimator>();
 		if(a != null && !string.IsNullOrEmpty(a.ClipName)) sb.Append("  <" + a.ClipName + (a.Playing ? "" : " stopped") + ">");
+		// Where it stands in its parent, so the front panel of the queue can be told apart.
+		Vector3 p = go.transform.localPosition;
+		if(p.x != 0 || p.y != 0) sb.Append("  @" + p.x.ToString("0.##", CultureInfo.InvariantCulture) + "," + p.y.ToString("0.##", CultureInfo.InvariantCulture));
 		return sb.ToString();
 	}
 
