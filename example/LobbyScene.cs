@@ -326,10 +326,7 @@ public static partial class Scenes {
 		t.highlightSpr = Sprite("highlight", go, "highlight", false);
 		t.highlightGo = t.highlightSpr.gameObject;
 		Set(t, "lvLbl", Label("level", go));
-		GameObject[] stars = new GameObject[5];
-		for(int i = 0; i < 5; i++)
-			stars[i] = Sprite("star" + i, go, "star", false).gameObject;
-		Set(t, "starGos", stars);
+		Set(t, "starGos", LobbyStars(go));
 		return go;
 	}
 
@@ -344,11 +341,16 @@ public static partial class Scenes {
 		Set(t, "traitLbl", Label("traits", go));
 		Set(t, "weaponSpr", Sprite("weapon", go));
 		Set(t, "wpLvLbl", Label("weaponLevel", go));
+		Set(t, "starGos", LobbyStars(go));
+		return go;
+	}
+
+	// Five hidden star sprites, one per star, for a unit cell or a roster row.
+	static GameObject[] LobbyStars(GameObject go){
 		GameObject[] stars = new GameObject[5];
 		for(int i = 0; i < 5; i++)
 			stars[i] = Sprite("star" + i, go, "star", false).gameObject;
-		Set(t, "starGos", stars);
-		return go;
+		return stars;
 	}
 
 	// The item box's slot: the item's sprite, its count, a button.
