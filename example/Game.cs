@@ -143,11 +143,17 @@ public static class Game {
 		}
 	}
 
-	// The K-th active object named NAME that has a UIButton gets clicked.
+	// The K-th active object named NAME that has a UIButton gets clicked, unless a shown lock
+	// (an active child with a collider) covers it and takes the touch.
 	static void Press(string name, int k){
 		int n = k;
 		foreach(GameObject go in Active())
 			if(go.name == name && go.GetComponent<UIButton>() != null && --k == 0){
+				foreach(Transform c in go.transform)
+					if(c.gameObject.activeSelf && c.GetComponent<BoxCollider>() != null){
+						Print("! button " + name + " is covered by " + c.name);
+						return;
+					}
 				go.SendMessage("OnClick");
 				return;
 			}

@@ -66,8 +66,8 @@ public static partial class Scenes {
 		LobbyBack(btns, lobby);
 		Label("tutorial", Obj("Tutorial", ui, true, "Tutorial"), "Tap a chapter to begin");
 
-		// chapters: four pages of chapter buttons (named by chapter) and specials s1..s7, each
-		// special with its lock (locks 7..13); the stand-in's tabs switch nothing, so all pages show
+		// chapters: four pages of chapter buttons (named by chapter) and specials s1..s7, s2..s7
+		// each with its lock (locks 7..12); the stand-in's tabs switch nothing, so all pages show
 		GameObject chapterBox = Obj("chapterBox", ui, false);
 		List<GameObject> locks = new List<GameObject>();
 		List<GameObject> specialLocks = new List<GameObject>();
@@ -81,8 +81,11 @@ public static partial class Scenes {
 			Add<UIToggledObjects>(tab).activate.Add(page);
 			for(int c = firstChapter[p]; c < firstChapter[p + 1]; c++)
 				LobbySelfButton(c.ToString(), page, lobby, "SelectStage");
-			foreach(int s in specials[p])
-				specialLocks.Add(Sprite("lock", LobbySelfButton("s" + s, page, lobby, "SpecialBtn"), "lock").gameObject);
+			foreach(int s in specials[p]){
+				GameObject special = LobbySelfButton("s" + s, page, lobby, "SpecialBtn");
+				if(s > 1)
+					specialLocks.Add(LobbyLock("lock", special));
+			}
 		}
 		lobby.chapterTfs = tabs;
 		lobby.newStagePointers = new GameObject[] { Sprite("newChapter", chapterBox, "new").gameObject, Sprite("newStage", chapterBox, "new").gameObject };
@@ -93,7 +96,7 @@ public static partial class Scenes {
 		for(int s = 1; s <= 7; s++){
 			UILabel l = Label("stage" + s, stageBox, s.ToString());
 			LobbyLabelButton(l, lobby, "SelectStage2");
-			locks.Add(Sprite("lock" + (s - 1), stageBox, "lock").gameObject);
+			locks.Add(LobbyLock("lock" + (s - 1), l.gameObject));
 		}
 		locks.AddRange(specialLocks);
 		LobbyBack(stageBox, lobby);
@@ -292,8 +295,9 @@ public static partial class Scenes {
 		GameObject box = Obj("dungeonChapterBox", ui, false);
 		GameObject[] dlocks = new GameObject[7];
 		for(int s = 1; s <= 7; s++){
-			LobbyLabelButton(Label("dungeon" + s, box, s.ToString()), lobby, "SelectDungeon");
-			dlocks[s - 1] = Sprite("dlock" + (s - 1), box, "lock").gameObject;
+			UILabel l = Label("dungeon" + s, box, s.ToString());
+			LobbyLabelButton(l, lobby, "SelectDungeon");
+			dlocks[s - 1] = LobbyLock("dlock" + (s - 1), l.gameObject);
 		}
 		Set(lobby, "dungeonLocks", dlocks);
 		dungeon.iconSpr = Sprite("reward", box);
@@ -351,6 +355,13 @@ public static partial class Scenes {
 		for(int i = 0; i < 5; i++)
 			stars[i] = Sprite("star" + i, go, "star", false).gameObject;
 		return stars;
+	}
+
+	// A lock drawn over its button: while it shows, its collider takes the touch.
+	static GameObject LobbyLock(string name, GameObject button){
+		GameObject go = Sprite(name, button, "lock").gameObject;
+		Add<BoxCollider>(go);
+		return go;
 	}
 
 	// The item box's slot: the item's sprite, its count, a button.

@@ -67,6 +67,16 @@ public class csAdManager : MonoBehaviour
 
 	public void ShowAd(string placement)
 	{
-		AdNetwork.ShowRewarded(placement);
+		AdNetwork.ShowRewarded(placement, OnRewarded);
+	}
+
+	// A video watched to its end gives one rabbit's foot.
+	void OnRewarded()
+	{
+		csData.Inst.Set(csWords.MISC_QUANT + 18, csData.Inst.GetInt(csWords.MISC_QUANT + 18) + 1);
+		if (csLobbyManager.Inst)
+		{
+			csLobbyManager.Inst.DisplayFoot(1);
+		}
 	}
 }

@@ -259,6 +259,7 @@ public class csBattleStat : MonoBehaviour
 
 		// Adds the battle's gold to the saved total.
 		csData.Inst.Gold += gold;
+		csData.Inst.Set(csWords.GOLD, csData.Inst.Gold);
 
 		resultGDLabel.text = gold.ToString("0") + csInfo.Inst.GetGoldLetter();
 

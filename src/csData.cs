@@ -250,7 +250,7 @@ public class csData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Special boss row (0..5): the first 17 fields of an enemy row.
+	/// Special boss row (0..6, Special - 1): the first 17 fields of an enemy row.
 	/// </summary>
 	public string[] GetSpecialBossStat(int row)
 	{

@@ -899,7 +899,7 @@ public class csLobbyManager : MonoBehaviour
 
         csData.Inst.Chapter = int.Parse(go.name);
 
-        for (int i = 0; i < locks.Length; i++)
+        for (int i = 0; i < 7; i++)
         {
             locks[i].SetActive(true);
         }

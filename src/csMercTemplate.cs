@@ -97,18 +97,26 @@ public class csMercTemplate : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The true stats with the equipment added. Each item adds its own id: both rings to attack,
-	/// the necklace to defence, the medal to luck, and the potion ten times its id to HP. So ring
-	/// 3 and ring 5 on 10 attack show 18.
+	/// The true stats with the equipment added (AddEquipment).
 	/// </summary>
 	public float[] GetDisplayedStats()
 	{
 		float[] s = GetTrueStats();
+		AddEquipment(s, ring, neck, ring2, medal, potion);
+		return s;
+	}
+
+	/// <summary>
+	/// The equipment's bonus on {hp, atk, def, lck, ...}, for the roster and for csStat in battle.
+	/// Each item adds its own id: both rings to attack, the necklace to defence, the medal to luck,
+	/// and the potion ten times its id to HP. So ring 3 and ring 5 on 10 attack show 18.
+	/// </summary>
+	public static void AddEquipment(float[] s, int ring, int neck, int ring2, int medal, int potion)
+	{
 		s[0] += potion * 10;
 		s[1] += ring + ring2;
 		s[2] += neck;
 		s[3] += medal;
-		return s;
 	}
 
 	/// <summary>

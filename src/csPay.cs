@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The program's side of billing: the gem products, bought through the store. A purchase adds its
-/// gems and removes the ads.
+/// gems to the currency service's balance and removes the ads.
 /// </summary>
 public class csPay : MonoBehaviour
 {
@@ -68,7 +68,7 @@ public class csPay : MonoBehaviour
 		}
 
 		int gem = int.Parse(result.Sku.Substring(1)) / 10;
-		csData.Inst.Gem += gem;
+		csTapjoy.Inst.AwardCurrency(gem);
 
 		csData.Inst.Set(csWords.AD_BANNER_REMOVED, true);
 		csData.Inst.Set(csWords.AD_POPUP_REMOVED, true);

@@ -18,14 +18,18 @@ public class csStat : MonoBehaviour
 	public int Gold { get { return gold; } }
 
 	/// <summary>
-	/// A hired unit (id 1..MaxChar): saved HP, ATK, DEF and LCK, the weapon adding to ATK and DEF.
+	/// A hired unit (id 1..MaxChar): saved HP, ATK, DEF and LCK, the weapon adding to ATK and DEF,
+	/// and the equipped items as the roster shows them (csMercTemplate.AddEquipment).
 	/// </summary>
 	public void SetStat(int id)
 	{
-		hp = Mathf.FloorToInt(csData.Inst.GetFloat(csWords.HP + id));
-		atk = Mathf.FloorToInt(csData.Inst.GetFloat(csWords.ATK + id) + csData.Inst.GetFloat(csWords.WEAPON_ATK + id));
-		def = Mathf.FloorToInt(csData.Inst.GetFloat(csWords.DEF + id) + csData.Inst.GetFloat(csWords.WEAPON_DEF + id));
-		lck = Mathf.FloorToInt(csData.Inst.GetFloat(csWords.LCK + id));
+		float[] s = { csData.Inst.GetFloat(csWords.HP + id), csData.Inst.GetFloat(csWords.ATK + id) + csData.Inst.GetFloat(csWords.WEAPON_ATK + id),
+			csData.Inst.GetFloat(csWords.DEF + id) + csData.Inst.GetFloat(csWords.WEAPON_DEF + id), csData.Inst.GetFloat(csWords.LCK + id) };
+		csMercTemplate.AddEquipment(s, csData.Inst.GetInt(csWords.RING + id), csData.Inst.GetInt(csWords.NECKLACE + id), csData.Inst.GetInt(csWords.RING2 + id), csData.Inst.GetInt(csWords.MEDAL + id), csData.Inst.GetInt(csWords.POTION + id));
+		hp = Mathf.FloorToInt(s[0]);
+		atk = Mathf.FloorToInt(s[1]);
+		def = Mathf.FloorToInt(s[2]);
+		lck = Mathf.FloorToInt(s[3]);
 		gold = 0;
 	}
 

@@ -45,6 +45,12 @@ public class csTapjoy : MonoBehaviour
 		CurrencyService.Spend(amount, SetGem, OnSpendFail);
 	}
 
+	// Adds gems to the service's balance (a purchase's).
+	public void AwardCurrency(int amount)
+	{
+		CurrencyService.Award(amount, SetGem, OnSpendFail);
+	}
+
 	public void ShowOffer()
 	{
 		CurrencyService.ShowOffers();
@@ -52,7 +58,17 @@ public class csTapjoy : MonoBehaviour
 
 	public void ShowReward()
 	{
-		CurrencyService.ShowRewardVideo();
+		CurrencyService.ShowRewardVideo(OnEarned);
+	}
+
+	// A watched video: the new balance as for a fetch, the award shown in an open battle.
+	void OnEarned(int amount)
+	{
+		GetCurrencyBalance();
+		if (csBattleStat.Inst)
+		{
+			csBattleStat.Inst.DisplayAward(amount);
+		}
 	}
 
 	void OnBalance(int balance)
@@ -66,7 +82,7 @@ public class csTapjoy : MonoBehaviour
 		isConnect = (int)csTapjoyIsConnect.Failure;
 	}
 
-	// The spender has already taken the gems locally; the next balance puts it right.
+	// A failed spend or award leaves the local count; the next balance puts it right.
 	void OnSpendFail(string error)
 	{
 	}

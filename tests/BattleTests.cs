@@ -221,7 +221,7 @@ public class BattleTests : IDisposable {
 	// last enemy sends the party on to the next wave.
 	[Fact]
 	public void DamageKillsGoldAndTheWavesEnd(){
-		Veteran(false);
+		Veteran(false, csWords.RING + 2, 3, csWords.POTION + 2, 2);
 		NormalStage(0, 1);
 		Until(Fighting, 5);
 		csUnit hero = csGrid.Inst.GridUnits[0];
@@ -240,6 +240,11 @@ public class BattleTests : IDisposable {
 		Assert.Equal(5, (int)Stat.gold);
 		Assert.Equal("5", Stat.goldLabel.text);
 		Assert.NotNull(Go("ObjectPool/Coin"));
+		// Unit 2's ring and potion count as the roster shows them.
+		csUnit ringed = csGrid.Inst.GridUnits[1];
+		Assert.Equal(55 + 2 * 10, ringed.GetStatSc().HP);
+		ringed.Attack(7);
+		Assert.Equal(30 - 17, csGrid.Inst.GridUnits[7].GetStatSc().HP);
 		for(int i = 7; i < 12; i++)
 			while(csGrid.Inst.GridUnits[i])
 				hero.Attack(i);
@@ -356,6 +361,8 @@ public class BattleTests : IDisposable {
 		Until(Over, 60);
 		Assert.Equal("Loss", Stat.victoryLbl.text);
 		Assert.Equal(6, Stat.Death);
+		Assert.True(csData.Inst.Gold > 1000);
+		Assert.Equal(csData.Inst.Gold, Int(csWords.GOLD));
 	}
 
 	// Job 28: the king's road fields the king alone, and the fall pays its loot
@@ -394,11 +401,15 @@ public class BattleTests : IDisposable {
 		X("call csLobbyManager DungeonChapterBtn", "call csLobbyManager SelectDungeon 7", "call csDeployBoxManager StartBtn", "wait 1.2");
 		Assert.Equal(6, Int(csWords.DUNGEON_KEY));
 		Assert.Equal(18000 * 5, csGrid.Inst.GridUnits[8].GetStatSc().HP);
+		CurrencyService.CreditForTest(10);
+		CurrencyService.ProvideRewardVideoForTest(25);
 		Fight(Special);
 		Assert.Equal("Victory", Stat.victoryLbl.text);
 		Assert.Equal("1/1", Text("wave"));
 		X("wait 2");
-		Assert.True(Logged("[currency] reward video"));
+		Assert.True(Logged("[currency] reward video watched"));
+		Assert.Equal("+25", Stat.awardLbl.text);
+		Assert.Equal(35, csData.Inst.Gem);
 	}
 
 	// Job 30

@@ -81,7 +81,7 @@ public class DataTests : IDisposable {
 			Assert.True(int.Parse(s[0]) > last);
 			last = int.Parse(s[0]);
 		}
-		for(int row = 0; row < 6; row++)
+		for(int row = 0; row < 7; row++)
 			Assert.Equal(17, csData.Inst.GetSpecialBossStat(row).Length);
 	}
 
@@ -134,5 +134,11 @@ public class DataTests : IDisposable {
 		Assert.Equal((gem + 500).ToString(), csLobbyManager.Inst.redgemLbl.text);
 		Assert.True(csData.Inst.GetBool(csWords.AD_BANNER_REMOVED));
 		Assert.True(csData.Inst.GetBool(csWords.AD_POPUP_REMOVED));
+
+		// A later lobby entry fetches the balance: the bought gems are in it, the banner stays off.
+		Application.LoadLevel("setting");
+		Engine.Frame();
+		Assert.Equal((gem + 500).ToString(), csLobbyManager.Inst.redgemLbl.text);
+		Assert.DoesNotContain("shown", Engine.Events.FindLast(e => e.StartsWith("[ad]")));
 	}
 }

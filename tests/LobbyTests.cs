@@ -60,9 +60,12 @@ public class LobbyTests : IDisposable {
 		Assert.False(Shown("Tutorial"));
 		X("call csLobbyManager ChapterBtn");
 		Assert.Equal("audioOff", csLobbyManager.Inst.sfxSpr.spriteName);
-		Assert.False(Go("s1").transform.Find("lock").gameObject.activeSelf);
-		Assert.False(Go("s2").transform.Find("lock").gameObject.activeSelf);
-		Assert.True(Go("s3").transform.Find("lock").gameObject.activeSelf);
+		Assert.Null(Go("s1").transform.Find("lock"));
+		Assert.False(Go("s3").transform.Find("lock").gameObject.activeSelf);
+		Assert.True(Go("s4").transform.Find("lock").gameObject.activeSelf);
+		X("press 0");
+		Assert.True(Shown("lock1"));
+		Assert.False(Go("s3").transform.Find("lock").gameObject.activeSelf);
 	}
 
 	// Job 2
@@ -109,7 +112,7 @@ public class LobbyTests : IDisposable {
 		float y = lbl.localPosition.y;
 		X("wait 1");
 		Assert.True(lbl.localPosition.y > y);
-		X("mouse");
+		X("tap 0.5 0.5");
 		Assert.False(Shown("creditBox"));
 		Assert.Equal(csLobbyManager.UISTATE.SOUND, State);
 	}
@@ -124,6 +127,8 @@ public class LobbyTests : IDisposable {
 		Assert.True(Shown("stageBox"));
 		Assert.False(Shown("lock0"));
 		Assert.True(Shown("lock1"));
+		X("press stage2");
+		Assert.False(Shown("deployBox"));
 		X("press stage1");
 		Assert.True(Shown("deployBox"));
 		Assert.False(Shown("chapterBox"));
@@ -140,6 +145,8 @@ public class LobbyTests : IDisposable {
 		Saved(csWords.CLEAR_STAGE, 91, csWords.IS_THERE_KING, 1);
 		X("call csLobbyManager ChapterBtn");
 		Assert.Equal("s1", Go("newStage").transform.parent.name);
+		X("press s2");
+		Assert.False(Shown("deployBox"));
 		X("press s1");
 		Assert.Equal(1, csData.Inst.Special);
 		Assert.True(Shown("deployBox"));
@@ -161,6 +168,8 @@ public class LobbyTests : IDisposable {
 		Assert.Contains(csInfo.Inst.GetClassName(csInfo.Inst.TodayOfDungeonID()), Text("rewardText"));
 		X("press buyKeys");
 		Assert.False(Shown("KeyPanel1"));
+		X("press dungeon2");
+		Assert.False(csData.Inst.IsDungeon);
 		X("press dungeon1");
 		Assert.True(csData.Inst.IsDungeon);
 		Assert.True(Shown("deployBox"));
@@ -169,7 +178,7 @@ public class LobbyTests : IDisposable {
 	[Fact]
 	public void DungeonKeysRefillAndAreBoughtWithGems(){
 		DateTime past = DateTime.Now.AddSeconds(-1000);
-		Saved(csWords.DUNGEON_KEY, 1, "YEAR", past.Year, "MONTH", past.Month, "DAY", past.Day, "HOUR", past.Hour, "MINUTE", past.Minute, "SECOND", past.Second);
+		Saved(csWords.DUNGEON_KEY, 1, csWords.DUNGEON_CLEAR_STAGE + csInfo.Inst.TodayOfDungeonID(), 4, "YEAR", past.Year, "MONTH", past.Month, "DAY", past.Day, "HOUR", past.Hour, "MINUTE", past.Minute, "SECOND", past.Second);
 		X("call csLobbyManager DungeonChapterBtn");
 		Assert.Equal("2/10", Text("keys"));
 		X("press dungeon5");
@@ -186,6 +195,7 @@ public class LobbyTests : IDisposable {
 	// Job 8
 	[Fact]
 	public void DeploySlotsAndStart(){
+		Saved(csWords.CLEAR_STAGE, 2);
 		X("call csLobbyManager ChapterBtn", "press 0", "press stage2");
 		Assert.Equal("ch_0", Spr("l0"));
 		X("press l0");
@@ -208,7 +218,7 @@ public class LobbyTests : IDisposable {
 	public void DismissedUnitsLeaveTheirSlotEmpty(){
 		X("call csLobbyManager MercBtn", "press row 1", "press fire", "press fireYes");
 		Assert.Equal(0, Int(csWords.TRUE_ID + 1));
-		X("key escape", "call csLobbyManager ChapterBtn", "press 0", "press stage2");
+		X("key escape", "call csLobbyManager ChapterBtn", "press 0", "press stage1");
 		Assert.Equal(0, csData.Inst.Locs[0]);
 		X("press start");
 		Assert.False(Engine.LoadedLevels.Contains("load"));
@@ -446,13 +456,19 @@ public class LobbyTests : IDisposable {
 	[Fact]
 	public void GemsAreUnpaidAndAdsNeverReady(){
 		X("press redgem");
-		Assert.Equal("-", Text("pay0"));
+		Assert.Equal("₩1000", Text("pay0"));
+		Assert.Equal("₩50000", Text("pay5"));
 		X("press 0");
 		Assert.True(Logged("[billing] purchase p1000"));
 		Assert.Equal(0, Int(csWords.AD_BANNER_REMOVED));
 		X("press offerWall", "press rewardAd");
 		Assert.True(Logged("[currency]"));
 		Assert.True(Logged("[toast] " + csInfo.Inst.GetReadyToAD()));
+		AdNetwork.MakeRewardedReadyForTest();
+		X("press rewardAd");
+		Assert.Equal(1, Int(csWords.MISC_QUANT + 18));
+		Assert.Equal("+1", Text("award"));
+		Assert.Equal("itm_150", Spr("awardIcon"));
 		X("key escape");
 		Assert.False(Shown("redgemBox"));
 		X("call csLobbyManager DisplayAward 30");

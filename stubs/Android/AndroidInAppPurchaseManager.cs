@@ -11,7 +11,7 @@ public class BillingResult {
 
 public class GoogleProductTemplate {
 	public string SKU;
-	public string LocalizedPrice = "-";   // the stand-in store has no prices
+	public string LocalizedPrice;
 }
 
 public class AndroidInventory {
@@ -45,9 +45,10 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 		skus.Add(sku);
 	}
 
+	// The stand-in store prices each product by the number in its id, in won ("p5000": ₩5000).
 	public void LoadStore(){
 		foreach(string sku in skus)
-			Inventory.products[sku] = new GoogleProductTemplate { SKU = sku };
+			Inventory.products[sku] = new GoogleProductTemplate { SKU = sku, LocalizedPrice = "₩" + new string(Array.FindAll(sku.ToCharArray(), char.IsDigit)) };
 		Engine.Log("[billing] store connected");
 		if(ActionBillingSetupFinished != null)
 			ActionBillingSetupFinished(new BillingResult { IsSuccess = true, message = "connected" });

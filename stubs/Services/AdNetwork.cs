@@ -1,13 +1,19 @@
-// Stand-in for the ad network behind csAdManager: one banner with its state, no ad ever ready, interstitials close at once.
+// Stand-in for the ad network behind csAdManager: one banner with its state, no rewarded video ready unless a test makes one, interstitials close at once.
 using System;
 using UnityEngine;
 
 public static class AdNetwork {
 	static string banner;   // the created banner's position, null when none
 	static bool shown;
+	static bool rewardedReady;
 
 	static AdNetwork(){
-		Engine.OnReset += () => { banner = null; shown = false; };
+		Engine.OnReset += () => { banner = null; shown = false; rewardedReady = false; };
+	}
+
+	// Only tests call this: one rewarded video is ready.
+	public static void MakeRewardedReadyForTest(){
+		rewardedReady = true;
 	}
 
 	public static void CreateBanner(string position){
@@ -39,11 +45,18 @@ public static class AdNetwork {
 	}
 
 	public static bool IsRewardedReady(){
-		return false;
+		return rewardedReady;
 	}
 
-	public static void ShowRewarded(string placement){
-		Engine.Log("[ad] no rewarded ad for " + placement);
+	// A ready video is watched to its end at once, then onCompleted.
+	public static void ShowRewarded(string placement, Action onCompleted){
+		if(!rewardedReady){
+			Engine.Log("[ad] no rewarded ad for " + placement);
+			return;
+		}
+		rewardedReady = false;
+		Engine.Log("[ad] rewarded ad watched: " + placement);
+		onCompleted();
 	}
 
 	public static void ShowInterstitial(Action onClosed){

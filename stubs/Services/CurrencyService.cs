@@ -4,9 +4,15 @@ using UnityEngine;
 
 public static class CurrencyService {
 	static int balance;
+	static int video;   // what the available reward video earns, 0 when none
 
 	static CurrencyService(){
-		Engine.OnReset += () => balance = 0;
+		Engine.OnReset += () => { balance = 0; video = 0; };
+	}
+
+	// Only tests call this: one reward video is available and earns amount.
+	public static void ProvideRewardVideoForTest(int amount){
+		video = amount;
 	}
 
 	// Only tests call this: nothing else earns currency here.
@@ -35,11 +41,31 @@ public static class CurrencyService {
 		ok(balance);
 	}
 
+	public static void Award(int amount, Action<int> ok, Action<string> fail){
+		if(!Engine.NetworkReachable){
+			Engine.Log("[currency] award " + amount + " failed: no network");
+			fail("no network");
+			return;
+		}
+		balance += amount;
+		Engine.Log("[currency] awarded " + amount + ", balance " + balance);
+		ok(balance);
+	}
+
 	public static void ShowOffers(){
 		Engine.Log("[currency] offer wall shown");
 	}
 
-	public static void ShowRewardVideo(){
-		Engine.Log("[currency] reward video: none available");
+	// An available video is watched at once; its amount joins the balance, then earned(amount).
+	public static void ShowRewardVideo(Action<int> earned){
+		if(video == 0){
+			Engine.Log("[currency] reward video: none available");
+			return;
+		}
+		int amount = video;
+		video = 0;
+		balance += amount;
+		Engine.Log("[currency] reward video watched, earned " + amount);
+		earned(amount);
 	}
 }

@@ -23,7 +23,8 @@ namespace UnityEngine
 		public static void InjectMouse(Vector2 screen) { mouseDown = true; mouse = screen; }
 
 		public static bool GetKeyDown(string name) { return keys.Contains(name); }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
+		// A touch counts as mouse button 0, as the host simulates the mouse from touches.
+		public static bool GetMouseButtonDown(int button) { return button == 0 && (mouseDown || touches.Count > 0); }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }

@@ -204,6 +204,11 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 	}
 
+	// A touch target: the host gives a click to the topmost one, so a shown one covers what is under it.
+	public class BoxCollider : Component
+	{
+	}
+
 	public class Behaviour : Component
 	{
 		bool isEnabled = true;
