@@ -20,33 +20,33 @@ public static class CurrencyService {
 		balance += amount;
 	}
 
+	// Every call fails offline (Spend also without the amount); true when it failed.
+	static bool Refused(string call, bool notEnough, Action<string> fail){
+		string error = !Engine.NetworkReachable ? "no network" : notEnough ? "not enough currency" : null;
+		if(error == null)
+			return false;
+		Engine.Log("[currency] " + call + " failed: " + error);
+		fail(error);
+		return true;
+	}
+
 	public static void GetBalance(Action<int> ok, Action<string> fail){
-		if(!Engine.NetworkReachable){
-			Engine.Log("[currency] balance failed: no network");
-			fail("no network");
+		if(Refused("balance", false, fail))
 			return;
-		}
 		ok(balance);
 	}
 
 	public static void Spend(int amount, Action<int> ok, Action<string> fail){
-		string error = !Engine.NetworkReachable ? "no network" : amount > balance ? "not enough currency" : null;
-		if(error != null){
-			Engine.Log("[currency] spend " + amount + " failed: " + error);
-			fail(error);
+		if(Refused("spend " + amount, amount > balance, fail))
 			return;
-		}
 		balance -= amount;
 		Engine.Log("[currency] spent " + amount + ", balance " + balance);
 		ok(balance);
 	}
 
 	public static void Award(int amount, Action<int> ok, Action<string> fail){
-		if(!Engine.NetworkReachable){
-			Engine.Log("[currency] award " + amount + " failed: no network");
-			fail("no network");
+		if(Refused("award " + amount, false, fail))
 			return;
-		}
 		balance += amount;
 		Engine.Log("[currency] awarded " + amount + ", balance " + balance);
 		ok(balance);
