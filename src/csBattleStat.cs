@@ -360,7 +360,8 @@ public class csBattleStat : MonoBehaviour
 			{
 				// Partial shuffle: each miss swaps the drawn value to the tail and shrinks the
 				// draw range, so a slot is not redrawn.
-				trgtUnit = drawHolder[Random.Range(0, drawHolder.Length - assignCnt)];
+				int pick = Random.Range(0, drawHolder.Length - assignCnt);
+				trgtUnit = drawHolder[pick];
 				
 				if(csGrid.Inst.GridUnits[trgtUnit + 6])
 				{
@@ -395,10 +396,10 @@ public class csBattleStat : MonoBehaviour
 						
 						int temp = drawHolder[drawHolder.Length - assignCnt];
 						
-						// Indexes by the drawn value, not its position, so drawHolder keeps 0-5 as
-						// a permutation that persists across calls.
-						drawHolder[drawHolder.Length - assignCnt] = drawHolder[trgtUnit];
-						drawHolder[trgtUnit] = temp;
+						// Swaps by the drawn position; drawHolder stays a permutation of 0-5 that
+						// persists across calls.
+						drawHolder[drawHolder.Length - assignCnt] = trgtUnit;
+						drawHolder[pick] = temp;
 					}
 				}
 			}
@@ -408,7 +409,8 @@ public class csBattleStat : MonoBehaviour
 		{
 			while(true)
 			{
-				trgtUnit = drawHolder[Random.Range(0, drawHolder.Length - assignCnt)];
+				int pick = Random.Range(0, drawHolder.Length - assignCnt);
+				trgtUnit = drawHolder[pick];
 				
 				if(csGrid.Inst.GridUnits[trgtUnit])
 				{
@@ -439,8 +441,8 @@ public class csBattleStat : MonoBehaviour
 						
 						int temp = drawHolder[drawHolder.Length - assignCnt];
 						
-						drawHolder[drawHolder.Length - assignCnt] = drawHolder[trgtUnit];
-						drawHolder[trgtUnit] = temp;
+						drawHolder[drawHolder.Length - assignCnt] = trgtUnit;
+						drawHolder[pick] = temp;
 					}
 				}
 			}

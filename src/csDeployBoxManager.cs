@@ -89,7 +89,7 @@ public class csDeployBoxManager : MonoBehaviour
 				++li;
 			}
 		}
-		if (li >= (int)Location.Num)
+		if (li >= (int)Location.Num && !csdt.highlightGo.activeSelf)
 		{
 			csLobbyManager.Inst.UnavailableSound();
 			return;
