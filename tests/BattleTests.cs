@@ -3,8 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The other levels and the battles (JOBS.md 21-30) played from the start, and the battle rules of
-// issue 6: damage and death, CLEAR_STAGE, a wave of six walking in, the chest rolls.
+// The other levels and the battles played from the start, and the battle rules: damage and death,
+// CLEAR_STAGE, a wave of six walking in, the chest rolls.
 public class BattleTests : IDisposable {
 	readonly string save = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N") + ".txt");
 
@@ -102,7 +102,6 @@ public class BattleTests : IDisposable {
 		X("call csLobbyManager SpecialBtn s" + n, "call csDeployBoxManager StartBtn");
 	}
 
-	// Job 21
 	[Fact]
 	public void LoadShowsATipThenTheLevel(){
 		Veteran(false);
@@ -113,7 +112,6 @@ public class BattleTests : IDisposable {
 		Assert.Equal("battle", Level);
 	}
 
-	// Job 22
 	[Fact]
 	public void EventPlaysTheChaptersMeetingThenTheBattle(){
 		Saved(csWords.TUTORIAL_COMPLETE, 1);
@@ -129,7 +127,6 @@ public class BattleTests : IDisposable {
 		Assert.Equal("battle", Level);
 	}
 
-	// Job 23
 	[Fact]
 	public void SpecialEventSavesItselfThenTheSpecialBattle(){
 		Veteran(false, csWords.CLEAR_STAGE, 91);
@@ -153,7 +150,6 @@ public class BattleTests : IDisposable {
 		Assert.Equal(6, Int(csWords.SPECIAL_CLEAR));
 	}
 
-	// Job 24
 	[Fact]
 	public void InviteSavesTheQueenAndReturnsToTheLobby(){
 		WinSpecial6();
@@ -173,7 +169,6 @@ public class BattleTests : IDisposable {
 		Assert.Equal(0, csData.Inst.Special);
 	}
 
-	// Job 25
 	[Fact]
 	public void NormalStageWonPaysOutAndOpensTheNextStage(){
 		Veteran(false);
@@ -196,7 +191,7 @@ public class BattleTests : IDisposable {
 		Assert.Equal("setting", Level);
 	}
 
-	// Job 25, and the loss rule: the party's last fall ends the fight
+	// The loss rule: the party's last fall ends the fight
 	[Fact]
 	public void NormalStageLostWhenThePartyFalls(){
 		Veteran(false);
@@ -300,7 +295,6 @@ public class BattleTests : IDisposable {
 		Assert.True(Int(csWords.GOLD) > gold);
 	}
 
-	// Job 26
 	[Fact]
 	public void TutorialFreezesTheBattleUntilContinue(){
 		Saved(csWords.EVENT, 1);
@@ -321,7 +315,7 @@ public class BattleTests : IDisposable {
 		Assert.Null(GameObject.Find("BattleTutorial"));
 	}
 
-	// Job 27: Special 5's boss falls, comes back with three times the HP, falls again
+	// Special 5's boss falls, comes back with three times the HP, falls again
 	[Fact]
 	public void Special5BossReturnsStronger(){
 		Veteran(true, csWords.CLEAR_STAGE, 331, csWords.SPECIAL_CLEAR, 4, csWords.SPECIAL_EVENT, 5);
@@ -341,7 +335,7 @@ public class BattleTests : IDisposable {
 		Assert.True(Int(csWords.GOLD) >= 1000 + 10000);
 	}
 
-	// Job 28: endless waves of six walk in and keep coming until the party falls
+	// Endless waves of six walk in and keep coming until the party falls
 	[Fact]
 	public void EndlessWavesUntilThePartyFalls(){
 		Veteran(true, csWords.ENDING, 1);
@@ -365,7 +359,7 @@ public class BattleTests : IDisposable {
 		Assert.Equal(csData.Inst.Gold, Int(csWords.GOLD));
 	}
 
-	// Job 28: the king's road fields the king alone, and the fall pays its loot
+	// The king's road fields the king alone, and the fall pays its loot
 	[Fact]
 	public void KingsRoadFieldsTheKingAloneAndPaysLoot(){
 		Veteran(false, csWords.CLASS + 1, -1, csWords.IS_THERE_KING, 1);
@@ -379,7 +373,7 @@ public class BattleTests : IDisposable {
 		Assert.NotEqual("", Go("resultBox/treasure0").GetComponent<UISprite>().spriteName);
 	}
 
-	// Job 29: a dungeon stage: six waves, a key spent, the hero's clear progress
+	// A dungeon stage: six waves, a key spent, the hero's clear progress
 	[Fact]
 	public void DungeonStageClearsSixWaves(){
 		Veteran(true);
@@ -394,7 +388,7 @@ public class BattleTests : IDisposable {
 		Assert.Equal(1, Int(csWords.DUNGEON_CLEAR_STAGE + csInfo.Inst.TodayOfDungeonID()));
 	}
 
-	// Job 29: the dungeon boss, then the reward offer
+	// The dungeon boss, then the reward offer
 	[Fact]
 	public void DungeonBossWinOffersTheReward(){
 		Veteran(true);
@@ -412,7 +406,6 @@ public class BattleTests : IDisposable {
 		Assert.Equal(35, csData.Inst.Gem);
 	}
 
-	// Job 30
 	[Fact]
 	public void PauseResumeBackAndReplay(){
 		Veteran(false, csWords.CLEAR_STAGE, 91, csWords.SPECIAL_EVENT, 1);

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The lobby's jobs (JOBS.md 1-20) played from the start, and the roster's rules (issue 5).
+// The lobby's screens played from the start, and the roster's rules.
 public class LobbyTests : IDisposable {
 	readonly string save = Path.Combine(Path.GetTempPath(), "lobby-" + Guid.NewGuid().ToString("N") + ".txt");
 
@@ -37,7 +37,6 @@ public class LobbyTests : IDisposable {
 	static bool Logged(string part){ return Engine.Events.Exists(e => e.Contains(part)); }
 	static csLobbyManager.UISTATE State { get { return csLobbyManager.Inst.uiState; } }
 
-	// Job 1
 	[Fact]
 	public void NewLobbyShowsTheSaveAndFadesIn(){
 		Assert.Equal("1000", Text("gold"));
@@ -68,7 +67,6 @@ public class LobbyTests : IDisposable {
 		Assert.False(Go("s3").transform.Find("lock").gameObject.activeSelf);
 	}
 
-	// Job 2
 	[Fact]
 	public void BackClosesPanelsThenQuitsAfterTheAd(){
 		X("call csLobbyManager MercBtn", "press row 1");
@@ -89,7 +87,6 @@ public class LobbyTests : IDisposable {
 		Assert.True(Engine.QuitRequested);
 	}
 
-	// Job 3
 	[Fact]
 	public void SettingsToggleAndSave(){
 		X("call csLobbyManager SoundBtn", "press sfx", "press music", "press blockDir");
@@ -104,7 +101,6 @@ public class LobbyTests : IDisposable {
 		Assert.Equal("audioOn", Spr("sfx"));
 	}
 
-	// Job 4
 	[Fact]
 	public void CreditsScrollUntilATap(){
 		X("call csLobbyManager SoundBtn", "press CreditBtn");
@@ -117,7 +113,6 @@ public class LobbyTests : IDisposable {
 		Assert.Equal(csLobbyManager.UISTATE.SOUND, State);
 	}
 
-	// Job 5
 	[Fact]
 	public void ChapterStageAndDeploy(){
 		X("call csLobbyManager ChapterBtn");
@@ -136,7 +131,6 @@ public class LobbyTests : IDisposable {
 		Assert.Equal(csLobbyManager.UISTATE.DEPLOY, State);
 	}
 
-	// Job 6
 	[Fact]
 	public void SpecialsFollowClearStageAndTheKing(){
 		X("call csLobbyManager ChapterBtn", "press s1");
@@ -155,7 +149,6 @@ public class LobbyTests : IDisposable {
 		Assert.Contains("load", Engine.LoadedLevels);
 	}
 
-	// Job 7
 	[Fact]
 	public void DungeonNeedsTheNetAndKeys(){
 		X("net off", "call csLobbyManager DungeonChapterBtn");
@@ -192,7 +185,6 @@ public class LobbyTests : IDisposable {
 		Assert.False(Shown("KeyPanel1"));
 	}
 
-	// Job 8
 	[Fact]
 	public void DeploySlotsAndStart(){
 		Saved(csWords.CLEAR_STAGE, 2);
@@ -224,7 +216,6 @@ public class LobbyTests : IDisposable {
 		Assert.False(Engine.LoadedLevels.Contains("load"));
 	}
 
-	// Job 9
 	[Fact]
 	public void RosterListsHiresAndExpands(){
 		X("call csLobbyManager MercBtn");
@@ -247,7 +238,6 @@ public class LobbyTests : IDisposable {
 		Assert.Equal(50, csData.Inst.Gem);
 	}
 
-	// Job 10
 	[Fact]
 	public void PromoteLevelsThenTransformsTheClass(){
 		Saved(csWords.GOLD, 5000, csWords.MISC_QUANT + 0, 5, csWords.MISC_QUANT + 18, 1);
@@ -298,7 +288,7 @@ public class LobbyTests : IDisposable {
 		Assert.Equal(50, Int(csWords.CLASS + 1));
 	}
 
-	// Job 11 and the weapon upgrade's threshold
+	// The weapon upgrade's threshold
 	[Fact]
 	public void WeaponLevelsForGoldUpToItsStarThenTransforms(){
 		Saved(csWords.GOLD, 5000, csWords.WEAPON_SPRITE + 1, 3, csWords.WEAPON_LEVEL + 1, 8);
@@ -354,7 +344,7 @@ public class LobbyTests : IDisposable {
 		Assert.False(Shown("transformerBox"));
 	}
 
-	// Job 12 and the equipment rules
+	// The equipment rules
 	[Fact]
 	public void ItemBoxListsOwnedItemsWithCounts(){
 		Saved(csWords.RING_QUANT + 3, 2, csWords.MISC_QUANT + 18, 1, csWords.SCRO_QUANT + 0, 4);
@@ -412,7 +402,6 @@ public class LobbyTests : IDisposable {
 		Assert.Equal("5/10", Text("count"));
 	}
 
-	// Job 13
 	[Fact]
 	public void SkillBoxShowsDiscoveredSkills(){
 		Saved(csWords.SKILL_DISCV + 10, 1, csWords.SKILL_DISCV + 23, 1);
@@ -425,7 +414,6 @@ public class LobbyTests : IDisposable {
 		Assert.False(Shown("skillBox"));
 	}
 
-	// Job 14
 	[Fact]
 	public void StatisticsShowTheSavedTotals(){
 		Saved(csWords.KILL, 120, csWords.DEATH, 7, csWords.TOTAL_TAP, 300, csWords.SUCCESS_TAP, 250, csWords.HIGHEST, 42, csWords.CLEAR_STAGE, 45);
@@ -440,7 +428,6 @@ public class LobbyTests : IDisposable {
 		Assert.False(Shown("statBox"));
 	}
 
-	// Job 15
 	[Fact]
 	public void SellswordBoxShowsTheClassesMet(){
 		Saved(csWords.CLASS_DISCV + 11, 1);
@@ -452,7 +439,6 @@ public class LobbyTests : IDisposable {
 		Assert.False(Shown("sellswordBox"));
 	}
 
-	// Job 16
 	[Fact]
 	public void GemsAreUnpaidAndAdsNeverReady(){
 		X("press redgem");
@@ -477,7 +463,6 @@ public class LobbyTests : IDisposable {
 		Assert.False(Shown("award"));
 	}
 
-	// Job 17
 	[Fact]
 	public void GameServiceSignsInSubmitsAndCatchesUpOnce(){
 		Saved(csWords.HIGHEST, 60, csWords.TUTORIAL_COMPLETE, 1);
@@ -493,7 +478,6 @@ public class LobbyTests : IDisposable {
 		Assert.False(Logged("achievement unlocked"));
 	}
 
-	// Job 18
 	[Fact]
 	public void LinksOpenTheirPages(){
 		X("call csLobbyManager SoundBtn", "press Homepage", "press GooglePlayStore", "press TormeVexTwitter");
@@ -502,7 +486,6 @@ public class LobbyTests : IDisposable {
 		Assert.True(Logged("[url] https://twitter.com/examplepublisher"));
 	}
 
-	// Job 19
 	[Fact]
 	public void LabelsAreLocalizedAndMessagesFade(){
 		Assert.Equal("Back", Go("ButtonPanel-1").transform.Find("back").Find("Label").GetComponent<UILabel>().text);
@@ -522,7 +505,6 @@ public class LobbyTests : IDisposable {
 		}
 	}
 
-	// Job 20
 	[Fact]
 	public void PackageCheckFlagsAForeignPackage(){
 		Assert.True(csGajja.isGajja);
