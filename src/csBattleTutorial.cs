@@ -12,8 +12,8 @@ public class csBattleTutorial : MonoBehaviour {
 		// Timescale 0 freezes time-driven play until Continue restores 1.
 		Time.timeScale = 0;
 
-		// Language index 0 shows the English text; every other language shows the Korean text.
-		tutorLbl.text = ((int)Linguist.Inst.currentLanguage == 0) ? "Read this information to help you defeat the monster king!" : "허허 어쩌다보니 여기까지 따라 왔군\r\n도움되는 내용을 좀 적어봤네\r\n스킬 게이지는 콤보로 채울 수 있네\r\n건투를 비네";
+		// English shows the English text; every other language shows the Korean text.
+		tutorLbl.text = (Linguist.Inst.currentLanguage == LanguageUID.ENGLISH) ? "Read this information to help you defeat the monster king!" : "허허 어쩌다보니 여기까지 따라 왔군\r\n도움되는 내용을 좀 적어봤네\r\n스킬 게이지는 콤보로 채울 수 있네\r\n건투를 비네";
 	}
 
 	public void Continue()

@@ -6,10 +6,10 @@ public class csHint : MonoBehaviour {
 	public UILabel hintLbl;
 	
 	/// <summary>
-	/// Only language 0 gets a tip; other languages keep hintGo in its scene state.
+	/// Only English gets a tip; other languages keep hintGo in its scene state.
 	/// </summary>
 	void Awake(){
-		if(Linguist.Inst.currentLanguage == 0)
+		if(Linguist.Inst.currentLanguage == LanguageUID.ENGLISH)
 		{
 			// The upper bound is exclusive, so this picks 0 to 15, one per case below. Adding a
 			// tip means raising this bound too, or the new tip never shows.
