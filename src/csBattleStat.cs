@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
@@ -122,8 +121,6 @@ public class csBattleStat : MonoBehaviour
 		set{totalAtkOfChara = value;}
 	}
 	//------------------------
-
-	static Dictionary<string, int> ty;
 
 	void Awake()
 	{

@@ -8,11 +8,9 @@ public class csCoinDestination : MonoBehaviour {
 	{
 		Transform tr = transform;
 
-		Vector3 target = Vector3.zero;
-
 		// Maps the NGUI counter's position into the main camera's world space so coins in that
 		// space land on the counter.
-		target = UICamera.mainCamera.WorldToViewportPoint(tr.position);
+		Vector3 target = UICamera.mainCamera.WorldToViewportPoint(tr.position);
 
 		target = Camera.main.ViewportToWorldPoint(target);
 

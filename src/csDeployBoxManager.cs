@@ -364,7 +364,7 @@ public class csDeployBoxManager : MonoBehaviour
 				}
 				else
 				{
-					if (csData.Inst.GetInt(csWords.SPECIAL_EVENT) == (int)(csData.Inst.Special-1))
+					if (csData.Inst.GetInt(csWords.SPECIAL_EVENT) == csData.Inst.Special - 1)
 					{
 						Application.LoadLevel("specialevent");
 					}

@@ -162,7 +162,7 @@ public class csDungeon : MonoBehaviour
 	void AddedKey()
 	{
 		// The price is worked out again here because the key count may have changed while waiting.
-		int priceNum = (10 - (int)dungeonKey) * (int)csInfo.Inst.DungeonKeyPrice;
+		int priceNum = (10 - (int)dungeonKey) * csInfo.Inst.DungeonKeyPrice;
 		if (csData.Inst.Gem < priceNum)
 		{
 			csLobbyManager.Inst.SetInfoLabel(StringUID.INFO_GEM);
