@@ -1169,7 +1169,7 @@ public class csLobbyManager : MonoBehaviour
     }
     public void Homepage()
     {
-        Application.OpenURL("http://studio-site.example/game");
+        Application.OpenURL(csWords.APP_HOMEPAGE);
     }
     public void Instagram()
     {

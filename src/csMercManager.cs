@@ -1178,7 +1178,7 @@ public class csMercManager : MonoBehaviour {
             return;
         }
         csData.Inst.Gem -= csInfo.Inst.ResetPriceToSkill;
-        csTapjoy.Inst.SpendCurrency(100);
+        csTapjoy.Inst.SpendCurrency(csInfo.Inst.ResetPriceToSkill);
         int id = casheMrcTmplt.GetID();
 
         string key = csData.Inst.GetString(csWords.WEAPON_TRAIT + id);
