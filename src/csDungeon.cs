@@ -280,29 +280,29 @@ public class csDungeon : MonoBehaviour
 		
 		// The saved time is stored as six separate fields written by SaveNow.
 		past = new DateTime(year, month, day, hour, minute, second);
-DateTime now = DateTime.Now;
-TimeSpan ts = now - past;
-TimeSpan ts2 = TimeSpan.FromSeconds(keySpan);
-// Adds one key for each whole 900 seconds since the saved time; the rest stays as progress toward
-// the next key, and it is cleared once the keys reach 10.
-while(true)
-{
-	if (ts.TotalSeconds >= keySpan)
-	{
-		++DungeonKey;
-	}
-	else
-	{ 
-			break;
-	}
-	
-	if (DungeonKey >= 10)
-	{
-		ts = TimeSpan.Zero;
-			break;
-	}
-	ts = ts.Subtract(ts2);
-}
+		DateTime now = DateTime.Now;
+		TimeSpan ts = now - past;
+		TimeSpan ts2 = TimeSpan.FromSeconds(keySpan);
+		// Adds one key for each whole 900 seconds since the saved time; the rest stays as progress toward
+		// the next key, and it is cleared once the keys reach 10.
+		while(true)
+		{
+			if (ts.TotalSeconds >= keySpan)
+			{
+				++DungeonKey;
+			}
+			else
+			{
+				break;
+			}
+
+			if (DungeonKey >= 10)
+			{
+				ts = TimeSpan.Zero;
+				break;
+			}
+			ts = ts.Subtract(ts2);
+		}
 
 		// Moves the saved time forward so only the leftover progress counts.
 		past = now.Subtract(ts);

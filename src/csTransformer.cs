@@ -643,7 +643,7 @@ public class csTransformer : MonoBehaviour
 
 		if (sprite == 45)
 		{
-			facter = Random.Range(17, 20             );
+			facter = Random.Range(17, 20);
 			return sprite + facter;
 		}
 			
